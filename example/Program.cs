@@ -104,7 +104,7 @@ public static class Program
 			buttons[n] = (holder, () => target.GetType ().GetMethod (n).Invoke (target, null));
 	}
 
-	// Every scene has the camera, ten units in front of the game's plane.
+	// Every scene's camera.
 	static void NewScene ()
 	{
 		buttons.Clear ();

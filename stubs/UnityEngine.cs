@@ -266,7 +266,7 @@ namespace UnityEngine
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider a = colliders[i], b = colliders[j];
-					if (!(a.isTrigger || b.isTrigger) || !Overlap (a, b))
+					if (!(a.isTrigger || b.isTrigger) || !(a.GetComponent<Rigidbody> () || b.GetComponent<Rigidbody> ()) || !Overlap (a, b))
 						touching.Remove ((a, b));
 					else if (touching.Add ((a, b))) {
 						Engine.Send (a.gameObject, "OnTriggerEnter", b);
