@@ -34,7 +34,7 @@ public class InstanseControl : MonoBehaviour
 	IEnumerator swpInstanseBird(){
 		transUpdate ();
 		int numberRandomInst = Random.Range (0, bird.Length);
-		GameObject temp=Instantiate (bird[numberRandomInst], transform.position, Quaternion.identity) as GameObject;
+		GameObject temp=Instantiate (bird[numberRandomInst], transform.position, Quaternion.identity);
 		// rotationBird sets which way the bird faces, and so which way its rightward translation
 		// carries it.
 		temp.transform.rotation = Quaternion.Euler (0, rotationBird, 0);

@@ -32,7 +32,7 @@ public class Player : MonoBehaviour
 			if (numberShoot < 5 && numberShoot >= 0) {
 				Instantiate (bum, positionBum.position,Quaternion.identity);
 				// numberShoot indexes the round icons, so bullte needs at least 5 entries.
-				bullte [numberShoot].gameObject.SetActive (false);
+				bullte [numberShoot].SetActive (false);
 				numberShoot++;
 				Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 				RaycastHit hit;
@@ -46,8 +46,7 @@ public class Player : MonoBehaviour
 							Destroy (hit.collider.gameObject);
 							// The hit object's position can still be read here, because Destroy
 							// only takes effect at the end of the frame.
-							GameObject temp = Instantiate (no, hit.collider.gameObject.transform.position, Quaternion.identity)as GameObject;
-							Destroy (temp.gameObject, 0.5f);
+							Destroy (Instantiate (no, hit.collider.gameObject.transform.position, Quaternion.identity), 0.5f);
 
 						}
 					} 
@@ -68,7 +67,7 @@ public class Player : MonoBehaviour
 			// Reloading always refills to five and shows every round icon again.
 			numberShoot = 0;
 			foreach (GameObject b in bullte) {
-				b.gameObject.SetActive (true);
+				b.SetActive (true);
 			}
 
 		}
