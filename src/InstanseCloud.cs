@@ -11,9 +11,8 @@ public class InstanseCloud : MonoBehaviour
 	void Start () {
 		cam = Camera.main;
 		// The top-right screen corner gives the world-space top of the view for the height range.
-		Vector3 e = new Vector3 (Screen.width, Screen.height,0);
-		Vector3 t = cam.ScreenToWorldPoint (e);
-		maxHeight = t.y; 
+		Vector3 corner = cam.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height,0));
+		maxHeight = corner.y; 
 		StartCoroutine (instanseCloud ());
 	}
 	IEnumerator instanseCloud(){

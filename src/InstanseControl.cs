@@ -22,28 +22,28 @@ public class InstanseControl : MonoBehaviour
 		maxHeight = world.y - re.bounds.extents.y - 2;
 	}
 	void Start () {
-		StartCoroutine (swpInstanseBird ());
+		StartCoroutine (spawnBird ());
 	}
 	void transUpdate(){
-		Vector3 pop = transform.position;
+		Vector3 spawnPoint = transform.position;
 		// The range is uneven: with maxHeight 3, birds spawn between y = -3 and 6.
-		pop.y = Random.Range (-maxHeight, maxHeight + 3);
-		pop.z = 0;
-		transform.position = pop;
+		spawnPoint.y = Random.Range (-maxHeight, maxHeight + 3);
+		spawnPoint.z = 0;
+		transform.position = spawnPoint;
 	}
-	IEnumerator swpInstanseBird(){
+	IEnumerator spawnBird(){
 		transUpdate ();
 		int numberRandomInst = Random.Range (0, bird.Length);
-		GameObject temp=Instantiate (bird[numberRandomInst], transform.position, Quaternion.identity);
+		GameObject newBird=Instantiate (bird[numberRandomInst], transform.position, Quaternion.identity);
 		// rotationBird sets which way the bird faces, and so which way its rightward translation
 		// carries it.
-		temp.transform.rotation = Quaternion.Euler (0, rotationBird, 0);
+		newBird.transform.rotation = Quaternion.Euler (0, rotationBird, 0);
 		// Survival mode spawns birds faster: every 0.5 to 3 seconds instead of 1.5 to 4.
 		if (SceneSe) {
 			yield return new WaitForSeconds (Random.Range (0.5f, 3f));
 		} else {
 			yield return new WaitForSeconds (Random.Range (1.5f, 4f));
 		}
-		StartCoroutine (swpInstanseBird ());
+		StartCoroutine (spawnBird ());
 	}
 }

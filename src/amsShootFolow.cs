@@ -16,13 +16,13 @@ public class amsShootFolow : MonoBehaviour
 		maxHeith = cam_sreenWith.y - re.bounds.extents.y;
 	}
 	void Update(){
-		moveKeyBoar ();
+		followMouse ();
 	}
-	void moveKeyBoar(){
-		Vector3 A=cam.ScreenToWorldPoint (Input.mousePosition);
-		A.z = 0;
+	void followMouse(){
+		Vector3 mouse=cam.ScreenToWorldPoint (Input.mousePosition);
+		mouse.z = 0;
 		// A Lerp factor above 1 is clamped to 1, so the crosshair snaps straight to the mouse.
-		transform.position = Vector3.Lerp (transform.position, A,50);
+		transform.position = Vector3.Lerp (transform.position, mouse,50);
 
 		// Keeps the whole sprite visible, using half its size as the margin.
 		transform.position = new Vector3 (Mathf.Clamp (transform.position.x, -maxWeith, maxWeith), Mathf.Clamp (transform.position.y, -maxHeith, maxHeith), 0);
