@@ -44,7 +44,7 @@ public class Nam : MonoBehaviour
 			transform.rotation = new Quaternion (0, 180, 0, 0);
 		}
 		if (transform.position.x >= maxWith) {
-			transform.rotation = new Quaternion (0, 0, 0, 0);
+			transform.rotation = new Quaternion (0, 0, 0, 1);
 		}
 	}
 	IEnumerator Jump(){

@@ -163,7 +163,7 @@ namespace UnityEngine
 			get => turn;
 			set {
 				float n = MathF.Sqrt (value.x * value.x + value.y * value.y + value.z * value.z + value.w * value.w);
-				turn = n == 0 ? Quaternion.identity : new Quaternion (value.x / n, value.y / n, value.z / n, value.w / n);
+				turn = new Quaternion (value.x / n, value.y / n, value.z / n, value.w / n);
 			}
 		}
 		public void Translate (Vector3 v) => position += rotation * v;

@@ -211,17 +211,21 @@ public class GameTests
 		Assert.Contains ("auJump", Engine.played);
 		Assert.True (top > ground + 1);
 		Assert.Equal (ground, nam.position.y, 3);
+		while (nam.position.x < 6)
+			Engine.Frame ();
+		Wait (1);
+		Assert.True (nam.position.x < 5);
 	}
 
 	[Fact]
-	public void GunTurnsAsTheMouseMoves ()
+	public void GunTurnsTowardsTheMouse ()
 	{
 		Load ("main");
 		var gun = Find ("gun").transform;
 		Program.Run ("move 100 300");
 		float turn = gun.rotation.z;
 		Program.Run ("move 700 300");
-		Assert.NotEqual (turn, gun.rotation.z);
+		Assert.True (turn > 0 && gun.rotation.z < 0);
 	}
 
 	[Fact]
